@@ -1,4 +1,3 @@
-using AOCtrl;
 using System;
 using System.Windows.Forms;
 

@@ -1691,6 +1691,18 @@ namespace LANNOTRA
             }
         }
 
+        private void LoadUILanguage()
+        {
+            try
+            {
+                Document.LoadUILanguage(ID, this.Controls);
+            }
+            catch (System.Exception exc)
+            {
+                EventCenter.Raise(exc.Message, "Exception at LoadUILanguage");
+            }
+        }
+
 
         #endregion
 

@@ -1,0 +1,226 @@
+namespace AOTests
+{
+	using System;
+	using System.Collections;
+	using System.IO;
+	using System.Reflection;
+	using System.Windows.Forms;
+	using Module = DCONModule.Module;
+	using LANNOTRA;
+	using NUnit.Framework;
+
+	// the jobs of the AO window against the module stand-in, as the host joins them
+	[TestFixture]
+	public class AOTests
+	{
+		private static int port = 9700;
+		private Module module;
+		private CIO io;
+		private UI_AO form;
+		private ArrayList events = new ArrayList();
+
+		//opens the window as the host does: online against the stand-in, or offline
+		private UI_AO Open(string id, string firmware, params string[] options)
+		{
+			io = new CIO();
+			io.module = new IOModule(id, firmware);
+			io.address = 1;
+			io.useTimeout = 200;
+			io.delayTime = 0;
+			io.retry = 2;
+			io.port = ++port;
+			io.isOffline = Array.IndexOf(options, "offline") >= 0;
+			io.ifDebug = Array.IndexOf(options, "debug") >= 0 ? 1 : 0;
+			io.isRemote = Array.IndexOf(options, "remote") >= 0;
+			if (Array.IndexOf(options, "modbus") >= 0) io.useProtocol = io.remoteProtocol = (int)Var.Protocol.Modbus;
+			io.TT = 0x30;
+			if (!io.isOffline)
+			{
+				module = new Module(id, 1, firmware, io.module.aoCh, io.module.aiCh, io.module.diCh, io.module.doCh);
+				module.Listen(port);
+				string config = io.Command("$AA2");
+				io.TT = Convert.ToByte(config.Substring(3, 2), 16);
+				io.FF = Convert.ToByte(config.Substring(7, 2), 16);
+			}
+			form = new UI_AO(io, io.isOffline);
+			form.Show();
+			return form;
+		}
+
+		//a part of the window, by its field name
+		private T Get<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+		}
+
+		//what RunMonitor's start sets: the window then takes the user's changes and shows events
+		private void Activate()
+		{
+			typeof(UI_AO).GetField("frmActivated", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, true);
+			typeof(UI_AO).GetField("activated", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, true);
+		}
+
+		private void OnEvent(int grade, string title, string message)
+		{
+			events.Add((Var.LogGrade)grade + " " + title + " " + message);
+		}
+
+		[SetUp]
+		public void SetUp()
+		{
+			events.Clear();
+			EventCenter.doConfigEvent += OnEvent;
+		}
+
+		[TearDown]
+		public void TearDown()
+		{
+			EventCenter.doConfigEvent -= OnEvent;
+			if (form != null && !form.IsDisposed) form.Close();
+			if (module != null) module.Stop();
+			form = null;
+			module = null;
+		}
+
+		private string Tabs()
+		{
+			string tabs = "";
+			foreach (TabPage page in Get<TabControl>(form, "tabAO").TabPages) tabs += page.Text + ",";
+			return tabs;
+		}
+
+		[Test]
+		public void OpensA7024WithItsConfiguration()
+		{
+			Open("7024", "A2.00");
+			Assert.AreEqual("7024 Firmware[A200]", form.Text);
+			Assert.AreEqual("Configuration,AO,Host WDT,About,", Tabs());
+			ConfigCtrl config = Get<ConfigCtrl>(form, "ioConfig");
+			Assert.AreEqual("01", Get<ComboBox>(config, "cboAddress").Text);
+			Assert.AreEqual("9600", Get<ComboBox>(config, "cboBaudRate").Text);
+			StringAssert.StartsWith("[30] ", Get<ComboBox>(form, "cboTypeCode").Text);
+			Assert.AreEqual("Immediate", Get<ComboBox>(form, "cboSlewRate").Text);
+		}
+
+		[Test]
+		public void SetsTypeCodeSlewRateAndDataFormat()
+		{
+			Open("7024", "A2.00", "modbus");
+			Activate();
+			Get<ComboBox>(form, "cboTypeCode").SelectedIndex = 2;
+			Get<ComboBox>(form, "cboSlewRate").SelectedIndex = 5;
+			Get<ComboBox>(form, "cboDataFormat").SelectedIndex = 0;
+			Get<Button>(form, "btnSetting").PerformClick();
+			Assert.AreEqual(0x32, module.TT);
+			Assert.AreEqual(5 << 2 | 2, module.FF);
+			Assert.AreEqual("Information Set Module Configurations 320616", events[events.Count - 1]);
+			StringAssert.StartsWith("[32] ", Get<ComboBox>(form, "cboTypeCode").Text);
+			Assert.AreEqual(Var.gsSlewRate_Voltage[5], Get<ComboBox>(form, "cboSlewRate").Text);
+			Assert.AreEqual("Engineering", Get<ComboBox>(form, "cboDataFormat").Text);
+		}
+
+		[Test]
+		public void NewAddressClosesTheWindow()
+		{
+			Open("7024", "A2.00");
+			Activate();
+			Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboAddress").SelectedIndex = 2;
+			Get<Button>(form, "btnSetting").PerformClick();
+			Assert.IsTrue(form.IsDisposed || !form.Visible);
+			Assert.AreEqual(2, module.Address);
+			Assert.IsNull(module.Answer("$012"));
+			Assert.AreEqual("!02300600", module.Answer("$022"));
+		}
+
+		[Test]
+		public void FirmwareDecidesParityDelayAndDataFormats()
+		{
+			Open("7022", "B1.02");
+			Assert.AreEqual(3, Get<ComboBox>(form, "cboDataFormat").Items.Count);
+			Assert.IsTrue(Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboParity").Parent != null);
+			Assert.IsTrue(Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboDelay").Parent != null);
+			TearDown();
+			Open("7022", "A1.00", "modbus");
+			Assert.AreEqual(1, Get<ComboBox>(form, "cboDataFormat").Items.Count);
+			Assert.IsNull(Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboParity").Parent);
+			Assert.IsNull(Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboDelay").Parent);
+		}
+
+		[Test]
+		public void EventLogShowsSavesAndClearsCommands()
+		{
+			Open("7024", "A2.00", "debug");
+			StringAssert.Contains("Event Log", Tabs());
+			Activate();
+			Get<TabControl>(form, "tabAO").SelectedTab = Get<TabPage>(form, "tbEvent");
+			Get<CheckBox>(form, "ckLogOption").Checked = true;
+			byte tt = 0, ff = 0;
+			Get<ConfigCtrl>(form, "ioConfig").GetConfig(ref tt, ref ff);
+			ListBox lstEvent = Get<ListBox>(form, "lstEvent");
+			Assert.AreEqual("$012==>!01300600", lstEvent.Items[lstEvent.Items.Count - 1]);
+			string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log_report", "7024_" + DateTime.Now.ToString("yyyyMMdd") + ".log");
+			File.Delete(log);
+			Get<Button>(form, "btnSaveEvent").PerformClick();
+			StringAssert.Contains("$012==>!01300600", File.ReadAllText(log));
+			Get<Button>(form, "btnClear").PerformClick();
+			Assert.AreEqual(0, lstEvent.Items.Count);
+		}
+
+		[Test]
+		public void AboutListsTheAssemblies()
+		{
+			Open("7024", "A2.00");
+			ListBox lstAbout = Get<ListBox>(form, "lstAbout");
+			Assert.GreaterOrEqual(lstAbout.Items.Count, 6);
+			StringAssert.StartsWith("AO.dll Version :", (string)lstAbout.Items[0]);
+		}
+
+		[Test]
+		public void LanguageFilePutsItsTexts()
+		{
+			string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "language");
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "7024_Test.txt"), "tbAO=Analog Output");
+			File.WriteAllText(Path.Combine(folder, "ConfigCtrl_Test.txt"), "lbConfig1=Baudrate");
+			Document.Language = "Test";
+			try
+			{
+				Open("7024", "A2.00");
+			}
+			finally
+			{
+				Document.Language = "English";
+			}
+			Assert.AreEqual("Configuration,Analog Output,Host WDT,About,", Tabs());
+			Assert.AreEqual("Baudrate", Get<ConfigCtrl>(form, "ioConfig").Controls[2].Text);
+		}
+
+		[Test]
+		public void FailedRepliesRaiseAlertOrErrorOnce()
+		{
+			Open("7024", "A2.00");
+			Assert.IsNull(io.Command("#AA0+25.000"));
+			StringAssert.StartsWith("Alert #010+25.000", (string)events[events.Count - 1]);
+			module.Stop();
+			module = null;
+			events.Clear();
+			Assert.IsNull(io.Command("$AA2"));
+			Assert.AreEqual(1, events.Count);
+			StringAssert.StartsWith("Error $012", (string)events[0]);
+		}
+
+		[Test]
+		public void OfflineKeepsTheSettingsAndSendsNothing()
+		{
+			Open("7024", "", "offline");
+			Assert.AreEqual("7024 [Offline Configuration]", form.Text);
+			Activate();
+			Get<ComboBox>(form, "cboTypeCode").SelectedIndex = 3;
+			Get<ComboBox>(form, "cboSlewRate").SelectedIndex = 1;
+			Get<Button>(form, "btnSetting").PerformClick();
+			Assert.AreEqual(0x33, io.TT);
+			Assert.AreEqual(1 << 2, io.FF);
+			Assert.AreEqual(0, events.Count);
+		}
+	}
+}
