@@ -65,6 +65,21 @@ namespace AOTests
 			events.Add((Var.LogGrade)grade + " " + title + " " + message);
 		}
 
+		//presses the index-th button with that text on a control, on its tab
+		private void Press(Control ctrl, string text, int index)
+		{
+			Get<TabControl>(form, "tabAO").SelectedTab = (TabPage)ctrl.Parent;
+			foreach (Control button in ctrl.Controls)
+				if (button is Button && button.Text == text && index-- == 0) ((Button)button).PerformClick();
+		}
+
+		//types a value into an AO row and presses its Set
+		private void WriteAO(AOCtrl ao, int ch, string value)
+		{
+			Get<TextBox[]>(ao, "txtValue")[ch].Text = value;
+			Press(ao, "Set", ch);
+		}
+
 		[SetUp]
 		public void SetUp()
 		{
@@ -220,6 +235,82 @@ namespace AOTests
 			Get<Button>(form, "btnSetting").PerformClick();
 			Assert.AreEqual(0x33, io.TT);
 			Assert.AreEqual(1 << 2, io.FF);
+			Assert.AreEqual(0, events.Count);
+		}
+		[Test]
+		public void WritesAndReadsBackAOAndRefusesOutOfRange()
+		{
+			Open("7024", "A2.00");
+			AOCtrl ao = Get<AOCtrl>(form, "ao");
+			WriteAO(ao, 0, "5");
+			WriteAO(ao, 3, "2.5");
+			WriteAO(ao, 1, "25");
+			CollectionAssert.AreEqual(new byte[] { 0x30, 0x30, 0x30, 0x30 }, ao.UpdateAO());
+			Assert.AreEqual("+05.000 mA", Get<Label[]>(ao, "lbValue")[0].Text);
+			Assert.AreEqual("+02.500 mA", Get<Label[]>(ao, "lbValue")[3].Text);
+			Assert.AreEqual("+00.000 mA", Get<Label[]>(ao, "lbValue")[1].Text);
+			Assert.IsTrue(events.Contains("Alert #011+25.000 The module refused #011+25.000"));
+		}
+
+		[Test]
+		public void ChannelTypeCodeOfA87028()
+		{
+			Open("87028", "A2.00");
+			AOCtrl ao = Get<AOCtrl>(form, "ao");
+			Get<ComboBox[]>(ao, "cboTypeCode")[2].SelectedIndex = 3;
+			Assert.AreEqual("!01O2R03", module.Answer("$018O2"));
+			WriteAO(ao, 2, "-7.5");
+			Assert.AreEqual(3, ao.UpdateAO()[2]);
+			Assert.AreEqual("-07.500 V", Get<Label[]>(ao, "lbValue")[2].Text);
+		}
+
+		[Test]
+		public void EveryAOFamilyOpensAndWrites()
+		{
+			string[] ids = { "7021", "7021A", "7022", "87026", "2024", "87024C", "87028V" };
+			for (int i = 0; i < ids.Length; i++)
+			{
+				Open(ids[i], "B1.02");
+				Assert.AreEqual("Configuration,AO,Host WDT,About,", Tabs(), ids[i]);
+				AOCtrl ao = Get<AOCtrl>(form, "ao");
+				WriteAO(ao, io.module.aoCh - 1, "4.5");
+				ao.UpdateAO();
+				StringAssert.StartsWith("+04.500 ", Get<Label[]>(ao, "lbValue")[io.module.aoCh - 1].Text, ids[i]);
+				TearDown();
+			}
+		}
+
+		[Test]
+		public void HostWatchdogTimesOutAndClears()
+		{
+			Open("7024", "A2.00");
+			WDTCtrl wdt = Get<WDTCtrl>(form, "wdt");
+			AOCtrl ao = Get<AOCtrl>(form, "ao");
+			WriteAO(ao, 0, "5");
+			Get<CheckBox>(wdt, "ckEnable").Checked = true;
+			Get<NumericUpDown>(wdt, "numTimeout").Value = 0.3m;
+			Press(wdt, "Set", 0);
+			wdt.UpdateWDT();
+			Assert.AreEqual("Status: OK", Get<Label>(wdt, "lbStatus").Text);
+			Get<CheckBox>(wdt, "ckHostOK").Checked = false;
+			System.Threading.Thread.Sleep(600);
+			wdt.UpdateWDT();
+			ao.UpdateAO();
+			Assert.AreEqual("Status: timed out", Get<Label>(wdt, "lbStatus").Text);
+			Assert.AreEqual("+00.000 mA", Get<Label[]>(ao, "lbValue")[0].Text);
+			Press(wdt, "Clear", 0);
+			wdt.UpdateWDT();
+			Assert.AreEqual("Status: OK", Get<Label>(wdt, "lbStatus").Text);
+		}
+
+		[Test]
+		public void OfflineAOKeepsWhatIsTyped()
+		{
+			Open("7024", "", "offline");
+			AOCtrl ao = Get<AOCtrl>(form, "ao");
+			WriteAO(ao, 2, "7");
+			ao.UpdateAO();
+			Assert.AreEqual("+07.000 mA", Get<Label[]>(ao, "lbValue")[2].Text);
 			Assert.AreEqual(0, events.Count);
 		}
 	}

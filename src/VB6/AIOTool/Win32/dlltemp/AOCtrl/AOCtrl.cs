@@ -1,8 +1,83 @@
 namespace LANNOTRA
 {
+	using System;
+	using System.Globalization;
+	using System.Windows.Forms;
+
+	// one row per AO channel: value to write, its button, the value read back and the channel's type code
 	public class AOCtrl : IOCtrl
 	{
-		public AOCtrl(CIO io, bool ifOffline, bool multiTypeCode, byte[] supportAoChannelTypeCode) : base(io, ifOffline) { }
-		public byte[] UpdateAO() { return new byte[gIO.module.aoCh]; }
+		private bool multiTypeCode = false;
+		private byte[] supportTypeCode;
+		private TextBox[] txtValue;
+		private Label[] lbValue;
+		private ComboBox[] cboTypeCode;
+
+		public AOCtrl(CIO io, bool ifOffline, bool multiTypeCode, byte[] supportAoChannelTypeCode)
+			: base(io, ifOffline)
+		{
+			this.multiTypeCode = multiTypeCode;
+			supportTypeCode = supportAoChannelTypeCode;
+			int aoCh = gIO.module.aoCh;
+			txtValue = new TextBox[aoCh];
+			lbValue = new Label[aoCh];
+			cboTypeCode = new ComboBox[aoCh];
+			for (int i = 0; i < aoCh; i++)
+			{
+				int top = 10 + i * 30;
+				int ch = i;
+				Add(new Label(), 10, top + 4, 50, "AO" + i);
+				txtValue[i] = Add(new TextBox(), 65, top, 80, "0");
+				Add(new Button(), 150, top, 60, "Set").Click += delegate { SetValue(ch); };
+				lbValue[i] = Add(new Label(), 220, top + 4, 110, "");
+				if (!multiTypeCode) continue;
+				cboTypeCode[i] = Add(new ComboBox(), 340, top, 170, "");
+				foreach (byte code in supportTypeCode)
+					cboTypeCode[i].Items.Add("[" + Utility.Hex(code, 2) + "] " + Var.gsRangeCode[code]);
+				string data = Send("$AA8O" + i);
+				int index = Array.IndexOf(supportTypeCode, data == null ? supportTypeCode[0] : Convert.ToByte(data.Substring(3, 2), 16));
+				cboTypeCode[i].SelectedIndex = Math.Max(index, 0);
+				cboTypeCode[i].SelectedIndexChanged += delegate { Send("$AA7O" + ch + "R" + Utility.Hex(TypeCode(ch), 2)); };
+			}
+		}
+
+		//the type code of a channel: its own, or the module's
+		private byte TypeCode(int ch)
+		{
+			return multiTypeCode ? supportTypeCode[cboTypeCode[ch].SelectedIndex] : gIO.TT;
+		}
+
+		private void SetValue(int ch)
+		{
+			double val;
+			if (!double.TryParse(txtValue[ch].Text, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
+			{
+				EventCenter.Config(Var.LogGrade.Alert, "AO" + ch, txtValue[ch].Text + " is no number");
+				return;
+			}
+			if (OfflineFlag)
+				lbValue[ch].Text = Protocol.Value(val) + " " + Unit(ch);
+			else
+				Send("#AA" + ch + Protocol.Value(val));
+		}
+
+		private string Unit(int ch)
+		{
+			double low, high;
+			return Utility.Range(TypeCode(ch), out low, out high);
+		}
+
+		//reads the values back; the type code of each channel
+		public byte[] UpdateAO()
+		{
+			byte[] typeCode = new byte[lbValue.Length];
+			for (int i = 0; i < lbValue.Length; i++)
+			{
+				typeCode[i] = TypeCode(i);
+				string data = Send("$AA6" + i);
+				if (data != null) lbValue[i].Text = data + " " + Unit(i);
+			}
+			return typeCode;
+		}
 	}
 }
