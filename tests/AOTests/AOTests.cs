@@ -65,12 +65,13 @@ namespace AOTests
 			events.Add((Var.LogGrade)grade + " " + title + " " + message);
 		}
 
-		//presses the index-th button with that text on a control, on its tab
+		//clicks the index-th button or box with that text on a control, on its tab
 		private void Press(Control ctrl, string text, int index)
 		{
 			Get<TabControl>(form, "tabAO").SelectedTab = (TabPage)ctrl.Parent;
 			foreach (Control button in ctrl.Controls)
-				if (button is Button && button.Text == text && index-- == 0) ((Button)button).PerformClick();
+				if (button.Text == text && index-- == 0)
+					typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
 		}
 
 		//types a value into an AO row and presses its Set
@@ -78,6 +79,26 @@ namespace AOTests
 		{
 			Get<TextBox[]>(ao, "txtValue")[ch].Text = value;
 			Press(ao, "Set", ch);
+		}
+
+		//runs the window's monitor loop for a while; the captions of the boxes it showed
+		private string RunMonitor(int ms)
+		{
+			string boxes = "";
+			DateTime end = DateTime.Now.AddMilliseconds(ms);
+			FieldInfo runFlag = typeof(UI_AO).GetField("runFlag", BindingFlags.NonPublic | BindingFlags.Instance);
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate {
+				foreach (Form box in new ArrayList(Application.OpenForms))
+					if (box != form) { boxes += box.Text + ";"; box.Close(); }
+				if (DateTime.Now > end) runFlag.SetValue(form, false);
+			};
+			timer.Start();
+			runFlag.SetValue(form, true);
+			typeof(UI_AO).GetMethod("RunMonitor", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+			timer.Stop();
+			return boxes;
 		}
 
 		[SetUp]
@@ -312,6 +333,70 @@ namespace AOTests
 			ao.UpdateAO();
 			Assert.AreEqual("+07.000 mA", Get<Label[]>(ao, "lbValue")[2].Text);
 			Assert.AreEqual(0, events.Count);
+		}
+		private string Checked(IOCtrl ctrl, string field)
+		{
+			string bits = "";
+			foreach (CheckBox box in Get<CheckBox[]>(ctrl, field)) bits += box.Checked ? "1" : "0";
+			return bits;
+		}
+
+		[Test]
+		public void DIFollowsDOAndCountsAndLatchesItsEdges()
+		{
+			Open("LC221", "A2.00");
+			Assert.AreEqual("Configuration,AO,DO,DI,Host WDT,About,", Tabs());
+			DOCtrl dout = Get<DOCtrl>(form, "dout");
+			for (int i = 0; i < 3; i++)
+			{
+				Press(dout, "DO0", 0);
+				Assert.AreEqual("", RunMonitor(100));
+				Assert.AreEqual(Checked(dout, "ckDO"), Checked(Get<DICtrl>(form, "di"), "ckDI"));
+			}
+			Press(dout, "DO0", 0);
+			RunMonitor(100);
+			DILatchCtrl diLatch = Get<DILatchCtrl>(form, "diLatch");
+			DICntCtrl diCnt = Get<DICntCtrl>(form, "diCnt");
+			Assert.AreEqual("0", Checked(Get<DICtrl>(form, "di"), "ckDI"));
+			Assert.AreEqual("1", Checked(diLatch, "ckHigh"));
+			Assert.AreEqual("1", Checked(diLatch, "ckLow"));
+			Assert.AreEqual("2", Get<Label[]>(diCnt, "lbCount")[0].Text);
+			Press(diLatch, "Clear Latch", 0);
+			Press(diCnt, "Clear", 0);
+			RunMonitor(100);
+			Assert.AreEqual("0", Checked(diLatch, "ckHigh") + Checked(diLatch, "ckLow").Replace("0", ""));
+			Assert.AreEqual("0", Get<Label[]>(diCnt, "lbCount")[0].Text);
+		}
+
+		[Test]
+		public void DIOfA7024RFromItsInputs()
+		{
+			Open("7024R", "A2.00");
+			module.Input("di 15");
+			RunMonitor(100);
+			Assert.AreEqual("10101", Checked(Get<DICtrl>(form, "di"), "ckDI"));
+			module.Input("di 00");
+			RunMonitor(100);
+			Assert.AreEqual("00000", Checked(Get<DICtrl>(form, "di"), "ckDI"));
+			Assert.AreEqual("10101", Checked(Get<DILatchCtrl>(form, "diLatch"), "ckLow"));
+			Assert.AreEqual("1", Get<Label[]>(Get<DICntCtrl>(form, "diCnt"), "lbCount")[4].Text);
+		}
+
+		[Test]
+		public void ATDA1P1R1RunsWithoutAnExceptionBox()
+		{
+			Open("tDA1P1R1", "A2.00");
+			Assert.AreEqual("", RunMonitor(300));
+		}
+
+		[Test]
+		public void DIOfA7026StandsBesideCountersAndLatches()
+		{
+			Open("7026", "A2.00");
+			DICtrl di = Get<DICtrl>(form, "di");
+			Assert.AreEqual(di.Parent, Get<DICntCtrl>(form, "diCnt").Parent);
+			Assert.GreaterOrEqual(Get<DICntCtrl>(form, "diCnt").Top, di.Bottom);
+			Assert.Greater(Get<DILatchCtrl>(form, "diLatch").Left, di.Right);
 		}
 	}
 }

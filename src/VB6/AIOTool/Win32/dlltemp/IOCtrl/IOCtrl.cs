@@ -1,5 +1,7 @@
 namespace LANNOTRA
 {
+	using System;
+	using System.Drawing;
 	using System.Reflection;
 	using System.Windows.Forms;
 
@@ -20,7 +22,7 @@ namespace LANNOTRA
 			assemVer = _assName.Version.ToString();
 			gIO = io;
 			OfflineFlag = ifOffline;
-			AutoSize = true;
+			Size = new Size(0, 0);
 		}
 
 		//one command to the module: the data of its reply, null when offline, refused or not answered
@@ -39,7 +41,39 @@ namespace LANNOTRA
 			ComboBox cbo = ctrl as ComboBox;
 			if (cbo != null) cbo.DropDownStyle = ComboBoxStyle.DropDownList;
 			Controls.Add(ctrl);
+			Size = new Size(Math.Max(Width, x + width + 5), Math.Max(Height, top + 28));
 			return ctrl;
+		}
+
+		//a row of check boxes, one per bit; the user's click toggles one and calls changed
+		protected CheckBox[] Bits(string name, int count, int x, int top, EventHandler changed)
+		{
+			CheckBox[] boxes = new CheckBox[count];
+			for (int i = 0; i < count; i++)
+			{
+				CheckBox box = boxes[i] = Add(new CheckBox(), x + i * 60, top, 58, name + i);
+				box.AutoCheck = false;
+				if (changed != null) box.Click += delegate(object sender, EventArgs e) { box.Checked = !box.Checked; changed(sender, e); };
+			}
+			return boxes;
+		}
+
+		//the bits of a hex value on the check boxes
+		protected static void ShowBits(CheckBox[] boxes, string hex)
+		{
+			if (hex == null) return;
+			int bits = Convert.ToInt32(hex, 16);
+			for (int i = 0; i < boxes.Length; i++)
+				boxes[i].Checked = (bits >> i & 1) == 1;
+		}
+
+		//the bits the check boxes show
+		protected static int BitsOf(CheckBox[] boxes)
+		{
+			int bits = 0;
+			for (int i = 0; i < boxes.Length; i++)
+				if (boxes[i].Checked) bits |= 1 << i;
+			return bits;
 		}
 	}
 }

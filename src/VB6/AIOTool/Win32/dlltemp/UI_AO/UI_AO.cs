@@ -1269,7 +1269,7 @@ namespace LANNOTRA
                         else
                         {
                             step = 9;
-                            if (gIO.module.doCh > 0)
+                            if (gIO.module.doCh > 0 && simpleAIAlrm != null)
                             {
                                 useAlarmDO = simpleAIAlrm.UpdateUseTypeCode(useAiChannelTypeCode);
                                 simpleDOAlrm.UpdateAlarmDO(useAlarmDO);
