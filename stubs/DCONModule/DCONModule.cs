@@ -158,7 +158,6 @@ namespace DCONModule
 			if (c == '$' && rest.StartsWith("8C")) return ok + "C" + rest[2] + "R" + Hex(AIType[Ch(rest, 2)], 2);
 			//DI, DO, latches, counters
 			if (c == '@' && rest == "") return ">" + Hex(DO, 2) + Hex(DI, 2);
-			if (c == '@' && rest.Length == 2) { DO = Convert.ToInt32(rest, 16) & ((1 << DOCh) - 1); return ">"; }
 			if (c == '$' && rest.StartsWith("L")) return ok + Hex(rest == "L1" ? LatchHigh : LatchLow, 2);
 			if (c == '$' && rest == "C") { LatchHigh = LatchLow = 0; return ok; }
 			if (c == '#' && rest.Length == 1) return ok + Counter[Ch(rest, 0)].ToString("00000");
@@ -188,6 +187,7 @@ namespace DCONModule
 			}
 			if (c == '@' && rest == "RS") return ok + Hex(InAlarm, 2);
 			if (c == '@' && rest == "CL") { InAlarm = 0; return ok; }
+			if (c == '@' && rest.Length == 2) { DO = Convert.ToInt32(rest, 16) & ((1 << DOCh) - 1); return ">"; }
 			if (c == '$' && rest == "S") return ok + Hex(Dip, 4);
 			return null;
 		}

@@ -50,7 +50,9 @@ namespace AOTests
 		//a part of the window, by its field name
 		private T Get<T>(object owner, string name)
 		{
-			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+			Type type = owner.GetType();
+			while (type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance) == null) type = type.BaseType;
+			return (T)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
 		//what RunMonitor's start sets: the window then takes the user's changes and shows events
@@ -397,6 +399,73 @@ namespace AOTests
 			Assert.AreEqual(di.Parent, Get<DICntCtrl>(form, "diCnt").Parent);
 			Assert.GreaterOrEqual(Get<DICntCtrl>(form, "diCnt").Top, di.Bottom);
 			Assert.Greater(Get<DILatchCtrl>(form, "diLatch").Left, di.Right);
+		}
+		[Test]
+		public void AIOfA7026ReadsItsAOAndTakesATypeCode()
+		{
+			Open("7026", "A2.00");
+			Assert.AreEqual("Configuration,AO,AI,AI Alarm,DO/Alarm Status,DI,Host WDT,About,", Tabs());
+			WriteAO(Get<AOCtrl>(form, "ao"), 1, "3");
+			Assert.AreEqual("", RunMonitor(100));
+			Label[] lbValue = Get<Label[]>(Get<AICtrl>(form, "ai"), "lbValue");
+			Assert.AreEqual("+00.000 V,+03.000 V,+00.000 V,+03.000 V,+00.000 V,+03.000 V", string.Join(",", Array.ConvertAll(lbValue, l => l.Text)));
+			Get<ComboBox[]>(Get<AICtrl>(form, "ai"), "cboTypeCode")[1].SelectedIndex = 2;
+			Assert.AreEqual("!01C1R09", module.Answer("$018C1"));
+			Assert.AreEqual(9, Get<AICtrl>(form, "ai").UpdateAI()[1]);
+		}
+
+		//sets the alarm of an AI channel as the user does
+		private void SetAlarm(aiAlarmCtrl alarm, int ch, int mode, int dout, string high, string low)
+		{
+			Get<ComboBox[]>(alarm, "cboMode")[ch].SelectedIndex = mode;
+			Get<ComboBox[]>(alarm, "cboDO")[ch].SelectedIndex = dout;
+			Get<TextBox[]>(alarm, "txtHigh")[ch].Text = high;
+			Get<TextBox[]>(alarm, "txtLow")[ch].Text = low;
+			Press(alarm, "Set", ch);
+		}
+
+		[Test]
+		public void AlarmsOfA7026DriveTheirDO()
+		{
+			Open("7026", "A2.00");
+			aiAlarmCtrl alarm = Get<aiAlarmCtrl>(form, "simpleAIAlrm");
+			DOAlarmCtrl alarmDO = Get<DOAlarmCtrl>(form, "simpleDOAlrm");
+			AOCtrl ao = Get<AOCtrl>(form, "ao");
+			SetAlarm(alarm, 0, 1, 0, "4", "2");
+			string[] values = { "5", "3", "1" };
+			string[] states = { "10", "00", "10" };
+			for (int i = 0; i < values.Length; i++)
+			{
+				WriteAO(ao, 0, values[i]);
+				RunMonitor(100);
+				Assert.AreEqual(states[i], Checked(alarmDO, "ckDO"), "AO0 " + values[i]);
+				Assert.AreEqual(states[i], Checked(alarmDO, "ckAlarm"), "AO0 " + values[i]);
+			}
+			SetAlarm(alarm, 0, 2, 0, "4", "0");
+			WriteAO(ao, 0, "5");
+			WriteAO(ao, 0, "1");
+			RunMonitor(100);
+			Assert.AreEqual("10", Checked(alarmDO, "ckDO"));
+			Press(alarm, "Clear Latched Alarms", 0);
+			RunMonitor(100);
+			Assert.AreEqual("00", Checked(alarmDO, "ckDO"));
+			Press(alarmDO, "DO0", 0);
+			Press(alarmDO, "DO1", 0);
+			RunMonitor(100);
+			Assert.AreEqual("01", Checked(alarmDO, "ckDO"));
+		}
+
+		[Test]
+		public void AlarmOfA87026PDrivesTheDOItChooses()
+		{
+			Open("87026P", "A2.00");
+			SetAlarm(Get<MultiAIAlarmCtrl>(form, "aiAlarm"), 4, 1, 1, "4", "0");
+			WriteAO(Get<AOCtrl>(form, "ao"), 0, "5");
+			Assert.AreEqual("", RunMonitor(100));
+			MultiDOAlarmCtrl alarmDO = Get<MultiDOAlarmCtrl>(form, "alarmDO");
+			Assert.AreEqual("01", Checked(alarmDO, "ckDO"));
+			Assert.AreEqual("01", Checked(alarmDO, "ckAlarm"));
+			Assert.AreEqual("AI4 ", Get<Label[]>(alarmDO, "lbDrive")[1].Text);
 		}
 	}
 }

@@ -1,7 +1,5 @@
 namespace LANNOTRA
 {
-	using System;
-	using System.Globalization;
 	using System.Windows.Forms;
 
 	// one row per AO channel: value to write, its button, the value read back and the channel's type code
@@ -30,14 +28,7 @@ namespace LANNOTRA
 				txtValue[i] = Add(new TextBox(), 65, top, 80, "0");
 				Add(new Button(), 150, top, 60, "Set").Click += delegate { SetValue(ch); };
 				lbValue[i] = Add(new Label(), 220, top + 4, 110, "");
-				if (!multiTypeCode) continue;
-				cboTypeCode[i] = Add(new ComboBox(), 340, top, 170, "");
-				foreach (byte code in supportTypeCode)
-					cboTypeCode[i].Items.Add("[" + Utility.Hex(code, 2) + "] " + Var.gsRangeCode[code]);
-				string data = Send("$AA8O" + i);
-				int index = Array.IndexOf(supportTypeCode, data == null ? supportTypeCode[0] : Convert.ToByte(data.Substring(3, 2), 16));
-				cboTypeCode[i].SelectedIndex = Math.Max(index, 0);
-				cboTypeCode[i].SelectedIndexChanged += delegate { Send("$AA7O" + ch + "R" + Utility.Hex(TypeCode(ch), 2)); };
+				if (multiTypeCode) cboTypeCode[i] = TypeCodeBox(340, top, supportTypeCode, "O" + i, supportTypeCode[0]);
 			}
 		}
 
@@ -50,11 +41,7 @@ namespace LANNOTRA
 		private void SetValue(int ch)
 		{
 			double val;
-			if (!double.TryParse(txtValue[ch].Text, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
-			{
-				EventCenter.Config(Var.LogGrade.Alert, "AO" + ch, txtValue[ch].Text + " is no number");
-				return;
-			}
+			if (!Number(txtValue[ch], out val)) return;
 			if (OfflineFlag)
 				lbValue[ch].Text = Protocol.Value(val) + " " + Unit(ch);
 			else

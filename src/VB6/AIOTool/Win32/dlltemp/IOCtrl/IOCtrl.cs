@@ -2,6 +2,7 @@ namespace LANNOTRA
 {
 	using System;
 	using System.Drawing;
+	using System.Globalization;
 	using System.Reflection;
 	using System.Windows.Forms;
 
@@ -43,6 +44,26 @@ namespace LANNOTRA
 			Controls.Add(ctrl);
 			Size = new Size(Math.Max(Width, x + width + 5), Math.Max(Height, top + 28));
 			return ctrl;
+		}
+
+		//the number typed in a box; an alert when it is none
+		protected static bool Number(TextBox txt, out double val)
+		{
+			if (double.TryParse(txt.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out val)) return true;
+			EventCenter.Config(Var.LogGrade.Alert, txt.Text, txt.Text + " is no number");
+			return false;
+		}
+
+		//the type codes a channel can take: reads its own with $AA8 + channel, writes a new one with $AA7 + channel
+		protected ComboBox TypeCodeBox(int x, int top, byte[] codes, string channel, byte offlineCode)
+		{
+			ComboBox cbo = Add(new ComboBox(), x, top, 170, "");
+			foreach (byte code in codes)
+				cbo.Items.Add("[" + Utility.Hex(code, 2) + "] " + Var.gsRangeCode[code]);
+			string data = Send("$AA8" + channel);
+			cbo.SelectedIndex = Math.Max(Array.IndexOf(codes, data == null ? offlineCode : Convert.ToByte(data.Substring(3, 2), 16)), 0);
+			cbo.SelectedIndexChanged += delegate { Send("$AA7" + channel + "R" + Utility.Hex(codes[cbo.SelectedIndex], 2)); };
+			return cbo;
 		}
 
 		//a row of check boxes, one per bit; the user's click toggles one and calls changed
