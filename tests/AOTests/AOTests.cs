@@ -467,5 +467,49 @@ namespace AOTests
 			Assert.AreEqual("01", Checked(alarmDO, "ckAlarm"));
 			Assert.AreEqual("AI4 ", Get<Label[]>(alarmDO, "lbDrive")[1].Text);
 		}
+		private string AITypeCodes()
+		{
+			string codes = "";
+			foreach (ComboBox cbo in Get<ComboBox[]>(Get<AICtrl>(form, "ai"), "cboTypeCode"))
+				codes += cbo.Text.Substring(0, 4) + (cbo.Enabled ? "" : "-");
+			return codes;
+		}
+
+		[Test]
+		public void DipSwitchesOfAZ2026ConfigureFormatAndAITypeCodes()
+		{
+			Open("Z2026", "A2.00");
+			io.delayTime = 0;
+			module.Input("dip 009B");
+			Assert.AreEqual("", RunMonitor(50));
+			Assert.AreEqual(new object[] { 1, true, 1, 3 }, new object[] { Get<int>(form, "hardwareAddress"), Get<bool>(form, "hardwareConfig"),
+				Get<int>(form, "hardwareFormat"), Get<int>(form, "hardwareTypeCode") });
+			Assert.IsFalse(Get<ComboBox>(form, "cboDataFormat").Enabled);
+			Assert.AreEqual(Var.formatString[Var.HexCode], Get<ComboBox>(form, "cboDataFormat").Text);
+			Assert.AreEqual("[0A]-[0A]-[0A]-[0A]-[0A]-[0A]-", AITypeCodes());
+			module.Input("dip 009A");
+			RunMonitor(50);
+			Assert.IsTrue(Get<ComboBox>(form, "cboDataFormat").Enabled);
+			Assert.AreEqual(Var.formatString[Var.Modbus], Get<ComboBox>(form, "cboDataFormat").Text);
+			Assert.AreEqual("[08][08][08][08][08][08]", AITypeCodes());
+		}
+
+		[Test]
+		public void DipSwitchesOfAZT2026LeaveOrTakeTheSoftwareConfiguration()
+		{
+			Open("ZT-2026", "A2.00");
+			io.delayTime = 0;
+			Assert.AreEqual("Configuration,AO,AI,AI Alarm,DO/Alarm Status,DI,Host WDT,About,", Tabs());
+			module.Input("dip 0001");
+			Assert.AreEqual("", RunMonitor(50));
+			Assert.IsFalse(Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboAddress").Enabled);
+			Assert.AreEqual("[07]-[07]-[07]-[07]-[07]-[07]-", AITypeCodes());
+			Get<Button>(form, "btnSetting").PerformClick();
+			Assert.AreEqual("Alert4 Set Module Configurations " + Var.ZTConfigInfo, events[events.Count - 1]);
+			module.Input("dip 0000");
+			RunMonitor(50);
+			Assert.IsTrue(Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboAddress").Enabled);
+			Assert.AreEqual("[08][08][08][08][08][08]", AITypeCodes());
+		}
 	}
 }

@@ -1,5 +1,6 @@
 namespace LANNOTRA
 {
+	using System;
 	using System.Windows.Forms;
 
 	// one row per AI channel: its value with unit and its type code
@@ -8,6 +9,7 @@ namespace LANNOTRA
 		private byte[] supportTypeCode;
 		private Label[] lbValue;
 		private ComboBox[] cboTypeCode;
+		private int[] ownIndex;
 
 		public AICtrl(CIO io, bool ifOffline, bool multiTypeCode, byte[] supportAiChannelTypeCode, byte[] useAiChannelTypeCode)
 			: base(io, ifOffline)
@@ -15,6 +17,7 @@ namespace LANNOTRA
 			supportTypeCode = supportAiChannelTypeCode;
 			lbValue = new Label[gIO.module.aiCh];
 			cboTypeCode = new ComboBox[lbValue.Length];
+			ownIndex = new int[lbValue.Length];
 			for (int i = 0; i < lbValue.Length; i++)
 			{
 				int top = 10 + i * 30;
@@ -39,6 +42,18 @@ namespace LANNOTRA
 			return typeCode;
 		}
 
-		public void UpdateZTDipswitchConfig(bool flag, int address, bool hardwareConfig, int typeCode, bool updateConfig) { }
+		//Z2026, ZT-2026: under hardware configuration every channel shows the switches' type code and cannot be changed;
+		//the first argument is false at every call and changes nothing
+		public void UpdateZTDipswitchConfig(bool reserved, int address, bool hardwareConfig, int typeCode, bool updateConfig)
+		{
+			if (!updateConfig) return;
+			for (int i = 0; i < cboTypeCode.Length; i++)
+			{
+				if (cboTypeCode[i].Enabled) ownIndex[i] = cboTypeCode[i].SelectedIndex;
+				cboTypeCode[i].Enabled = false;
+				cboTypeCode[i].SelectedIndex = hardwareConfig ? Math.Min(typeCode, supportTypeCode.Length - 1) : ownIndex[i];
+				cboTypeCode[i].Enabled = !hardwareConfig;
+			}
+		}
 	}
 }

@@ -18,6 +18,7 @@ namespace LANNOTRA
 		private bool supportParity = false;
 		private bool supportDelay = false;
 		private byte useFF = 0;
+		private bool ztSoftware = true;
 
 		public ConfigCtrl(CIO io, bool ifOffline, bool supportParity, bool supportDelay, bool supportModbusEngineer, bool supportModuleTypeCode)
 			: base(io, ifOffline)
@@ -73,6 +74,11 @@ namespace LANNOTRA
 		//writes %AANNTTCCFF: 0 when the link is unchanged, else the window closes
 		public short UpdateModuleConfig(byte typeCode)
 		{
+			if (!ztSoftware)
+			{
+				EventCenter.Config(Var.LogGrade.Alert4, "Set Module Configurations", Var.ZTConfigInfo);
+				return 0;
+			}
 			byte nn = (byte)cboAddress.SelectedIndex;
 			byte cc = (byte)((cboBaudRate.SelectedIndex + 3) | (supportParity ? cboParity.SelectedIndex << 6 : gIO.CC & 0xC0));
 			bool baudChanged = ((cc ^ gIO.CC) & 0x3F) != 0;
@@ -112,6 +118,12 @@ namespace LANNOTRA
 			Document.LoadUILanguage(Name, Controls);
 		}
 
-		public bool UpdateZTSoftwareConfig(byte[] dipArray) { return true; }
+		//ZT-2026: true when DIP switch 1 leaves the configuration to software; the address is then editable
+		public bool UpdateZTSoftwareConfig(byte[] dipArray)
+		{
+			ztSoftware = dipArray[0] == 0;
+			cboAddress.Enabled = ztSoftware;
+			return ztSoftware;
+		}
 	}
 }

@@ -54,7 +54,7 @@ namespace LANNOTRA
 			return false;
 		}
 
-		//the type codes a channel can take: reads its own with $AA8 + channel, writes a new one with $AA7 + channel
+		//the type codes a channel can take: reads its own with $AA8 + channel, writes the one the user picks with $AA7 + channel
 		protected ComboBox TypeCodeBox(int x, int top, byte[] codes, string channel, byte offlineCode)
 		{
 			ComboBox cbo = Add(new ComboBox(), x, top, 170, "");
@@ -62,7 +62,7 @@ namespace LANNOTRA
 				cbo.Items.Add("[" + Utility.Hex(code, 2) + "] " + Var.gsRangeCode[code]);
 			string data = Send("$AA8" + channel);
 			cbo.SelectedIndex = Math.Max(Array.IndexOf(codes, data == null ? offlineCode : Convert.ToByte(data.Substring(3, 2), 16)), 0);
-			cbo.SelectedIndexChanged += delegate { Send("$AA7" + channel + "R" + Utility.Hex(codes[cbo.SelectedIndex], 2)); };
+			cbo.SelectedIndexChanged += delegate { if (cbo.Enabled) Send("$AA7" + channel + "R" + Utility.Hex(codes[cbo.SelectedIndex], 2)); };
 			return cbo;
 		}
 
