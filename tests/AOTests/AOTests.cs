@@ -32,8 +32,12 @@ namespace AOTests
 			io.isOffline = Array.IndexOf(options, "offline") >= 0;
 			io.ifDebug = Array.IndexOf(options, "debug") >= 0 ? 1 : 0;
 			io.isRemote = Array.IndexOf(options, "remote") >= 0;
+			io.module.ru87K = io.isRemote && id.StartsWith("87");
+			io.module.autoConfig = Array.IndexOf(options, "autoconfig") >= 0;
+			io.slotLocate = Array.IndexOf(options, "slot=2") >= 0 ? 2 : -1;
 			if (Array.IndexOf(options, "modbus") >= 0) io.useProtocol = io.remoteProtocol = (int)Var.Protocol.Modbus;
 			io.TT = 0x30;
+			io.CC = 6;
 			if (!io.isOffline)
 			{
 				module = new Module(id, 1, firmware, io.module.aoCh, io.module.aiCh, io.module.diCh, io.module.doCh);
@@ -510,6 +514,58 @@ namespace AOTests
 			RunMonitor(50);
 			Assert.IsTrue(Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboAddress").Enabled);
 			Assert.AreEqual("[08][08][08][08][08][08]", AITypeCodes());
+		}
+		[Test]
+		public void OfflineWindowsKeepTheirSettingsAndConnectNowhere()
+		{
+			foreach (string id in new string[] { "7021", "7022", "7024", "7026", "87028", "LC221" })
+			{
+				Open(id, "", "offline");
+				Assert.AreEqual(id + " [Offline Configuration]", form.Text);
+				Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboBaudRate").SelectedIndex = 7;
+				Get<Button>(form, "btnSetting").PerformClick();
+				Assert.AreEqual(0x0A, io.CC, id);
+				Assert.AreEqual("", RunMonitor(50), id);
+				Assert.AreEqual(0, events.Count, id);
+				TearDown();
+			}
+		}
+
+		[Test]
+		public void RemoteModuleTakesModbusAndWritesItsEntry()
+		{
+			string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, iniComment.fileName);
+			File.Delete(file);
+			Open("87024", "A2.00", "offline", "remote");
+			Assert.AreEqual("87024 Firmware[A200] [Offline Configuration]", form.Text);
+			Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboProtocol").SelectedIndex = 1;
+			ComboBox cboDataFormat = Get<ComboBox>(form, "cboDataFormat");
+			Assert.AreEqual("Engineering,Modbus", cboDataFormat.Items[0] + "," + cboDataFormat.Items[1]);
+			foreach (string comment in new string[] { "tank 1", "tank 2" })
+			{
+				Get<TextBox>(Get<iniComment>(form, "iniCtrl"), "txtComment").Text = comment;
+				Get<Button>(form, "btnSetting").PerformClick();
+			}
+			Assert.AreEqual("[Address 01],ID=87024,TT=30,CC=06,FF=00,Protocol=Modbus,Comment=tank 2", string.Join(",", File.ReadAllLines(file)));
+		}
+
+		[Test]
+		public void ModuleInASlotHasACommentButNoEntry()
+		{
+			string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, iniComment.fileName);
+			File.Delete(file);
+			Open("7024", "A2.00", "slot=2");
+			Assert.IsNotNull(Get<iniComment>(form, "iniCtrl").Parent);
+			Get<Button>(form, "btnSetting").PerformClick();
+			Assert.IsFalse(File.Exists(file));
+		}
+
+		[Test]
+		public void AutoConfiguredRemoteModuleCannotBeSet()
+		{
+			Open("87024", "A2.00", "offline", "remote", "autoconfig");
+			Assert.IsFalse(Get<Button>(form, "btnSetting").Enabled);
+			Assert.IsFalse(Get<ComboBox>(form, "cboDataFormat").Enabled);
 		}
 	}
 }

@@ -39,11 +39,11 @@ namespace LANNOTRA
 			File.WriteAllLines(file, lines);
 		}
 
-		//puts the texts of the chosen language on the controls of that window
+		//puts the texts of the chosen language on the controls of that window; English is the windows' own
 		public static void LoadUILanguage(string id, Control.ControlCollection ctrls)
 		{
 			string file = LanguageFile(id, Language);
-			if (!File.Exists(file)) return;
+			if (Language == "English" || !File.Exists(file)) return;
 			Hashtable texts = new Hashtable();
 			foreach (string line in File.ReadAllLines(file))
 				if (line.IndexOf('=') > 0) texts[line.Substring(0, line.IndexOf('='))] = line.Substring(line.IndexOf('=') + 1);

@@ -48,6 +48,11 @@ namespace LANNOTRA
 
 			byte tt = 0, ff = 0;
 			GetConfig(ref tt, ref ff);
+			cboProtocol.SelectedIndex = gIO.remoteProtocol >= (int)Var.Protocol.Modbus ? 1 : 0;
+			cboProtocol.SelectedIndexChanged += delegate {
+				gIO.remoteProtocol = cboProtocol.SelectedIndex;
+				EventCenter.ProtocolChanged(gIO.remoteProtocol);
+			};
 			string delay = supportDelay ? Send("~AAD") : null;
 			cboDelay.SelectedIndex = delay == null ? 0 : Math.Min(Convert.ToInt32(delay, 16), 30);
 		}
