@@ -46,8 +46,6 @@ namespace LANNOTRA
 			cboParity.Items.AddRange(new string[] { "None", "Even", "Odd" });
 			cboProtocol.Items.AddRange(new string[] { "DCON", "Modbus" });
 
-			byte tt = 0, ff = 0;
-			GetConfig(ref tt, ref ff);
 			cboProtocol.SelectedIndex = gIO.remoteProtocol >= (int)Var.Protocol.Modbus ? 1 : 0;
 			cboProtocol.SelectedIndexChanged += delegate {
 				gIO.remoteProtocol = cboProtocol.SelectedIndex;
