@@ -36,8 +36,7 @@ namespace LANNOTRA
 			for (int i = 0; i < lbValue.Length; i++)
 			{
 				typeCode[i] = supportTypeCode[cboTypeCode[i].SelectedIndex];
-				double low, high;
-				if (vals != null) lbValue[i].Text = Protocol.Value(vals[i]) + " " + Utility.Range(typeCode[i], out low, out high);
+				if (vals != null) lbValue[i].Text = Protocol.Value(vals[i]) + " " + Utility.Unit(typeCode[i]);
 			}
 			return typeCode;
 		}

@@ -50,8 +50,7 @@ namespace LANNOTRA
 
 		private string Unit(int ch)
 		{
-			double low, high;
-			return Utility.Range(TypeCode(ch), out low, out high);
+			return Utility.Unit(TypeCode(ch));
 		}
 
 		//reads the values back; the type code of each channel

@@ -1,7 +1,6 @@
 namespace LANNOTRA
 {
 	using System;
-	using System.Globalization;
 
 	public class Utility
 	{
@@ -22,13 +21,11 @@ namespace LANNOTRA
 			return val;
 		}
 
-		//low and high limit and unit of a type code, read off its range text
-		public static string Range(byte typeCode, out double low, out double high)
+		//the unit of a type code, read off its range text
+		public static string Unit(byte typeCode)
 		{
-			string[] part = (Var.gsRangeCode[typeCode] ?? "0 ~ 0 ?").Split(' ');
-			low = double.Parse(part[0], CultureInfo.InvariantCulture);
-			high = double.Parse(part[2], CultureInfo.InvariantCulture);
-			return part[3];
+			string range = Var.gsRangeCode[typeCode] ?? "?";
+			return range.Substring(range.LastIndexOf(' ') + 1);
 		}
 	}
 }
