@@ -184,6 +184,7 @@ namespace AOTests
 			TearDown();
 			Open("7022", "A1.00", "modbus");
 			Assert.AreEqual(1, Get<ComboBox>(form, "cboDataFormat").Items.Count);
+			Assert.AreEqual(0, Get<ComboBox>(form, "cboDataFormat").SelectedIndex);
 			Assert.IsNull(Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboParity").Parent);
 			Assert.IsNull(Get<ComboBox>(Get<ConfigCtrl>(form, "ioConfig"), "cboDelay").Parent);
 		}
@@ -389,10 +390,14 @@ namespace AOTests
 		}
 
 		[Test]
-		public void ATDA1P1R1RunsWithoutAnExceptionBox()
+		public void MonitorShowsOneExceptionBoxOnlyWhenAPassFails()
 		{
 			Open("tDA1P1R1", "A2.00");
 			Assert.AreEqual("", RunMonitor(300));
+			TearDown();
+			Open("7026", "A2.00");
+			module.AICh = 1;
+			Assert.AreEqual("Exception happened at Step 6;", RunMonitor(300));
 		}
 
 		[Test]

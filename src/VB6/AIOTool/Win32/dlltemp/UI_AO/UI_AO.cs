@@ -1304,6 +1304,7 @@ namespace LANNOTRA
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message, "Exception happened at Step " + step.ToString());
+                    runFlag = false;
                 }
             }
         }
@@ -1527,7 +1528,7 @@ namespace LANNOTRA
             }
             else
             {
-                if ((gIO.FF & 3) == 0)
+                if ((gIO.FF & 3) == 0 && cboDataFormat.Items.Count > 1)
                     cboDataFormat.SelectedIndex = 1;
                 else
                     cboDataFormat.SelectedIndex = 0;
