@@ -417,8 +417,7 @@ namespace LANNOTRA
         public UI_AO(CIO io, bool ifOffline)
         {
             #region for revision & Document class
-            Assembly _ass = System.Reflection.Assembly.GetExecutingAssembly();
-            AssemblyName _assName = _ass.GetName();
+            AssemblyName _assName = Assembly.GetExecutingAssembly().GetName();
             assemName = _assName.Name;
             assemVer = _assName.Version.ToString();
             #endregion
@@ -442,7 +441,6 @@ namespace LANNOTRA
 
 		private void frmAO_Load(object sender, System.EventArgs e)
 		{
-			short i = 0;
             try
             {
                 LoadVer();
@@ -683,7 +681,7 @@ namespace LANNOTRA
                     //use TypeCode
                     int j;
                     for (j = 0; j < 3; j++)
-                        cboTypeCode.Items.Add("[" + Utility.Hex((int)(0x30 + j), 2) + "] " + Var.gsRangeCode[(int)(0x30 + j)]);
+                        cboTypeCode.Items.Add("[" + Utility.Hex(0x30 + j, 2) + "] " + Var.gsRangeCode[0x30 + j]);
 
                     ioConfig = new ConfigCtrl(gIO, OfflineFlag, supportParity, supportDelay, supportModbusEngineer, supportModuleTypeCode);
                     tabAO.TabPages[0].Controls.Add(ioConfig);
@@ -722,7 +720,7 @@ namespace LANNOTRA
                     //use TypeCode
                     int j;
                     for (j = 0; j < 6; j++)
-                        cboTypeCode.Items.Add("[" + Utility.Hex((int)(0x30 + j), 2) + "] " + Var.gsRangeCode[(int)(0x30 + j)]);
+                        cboTypeCode.Items.Add("[" + Utility.Hex(0x30 + j, 2) + "] " + Var.gsRangeCode[0x30 + j]);
 
                     if (gIO.useProtocol < (int)Var.Protocol.Modbus)
                     {
@@ -942,7 +940,7 @@ namespace LANNOTRA
 
                         int j;
                         for (j = 0; j < 6; j++)
-                            cboTypeCode.Items.Add("[" + Utility.Hex((int)(0x30 + j), 2) + "] " + Var.gsRangeCode[(int)(0x30 + j)]);
+                            cboTypeCode.Items.Add("[" + Utility.Hex(0x30 + j, 2) + "] " + Var.gsRangeCode[0x30 + j]);
                     }
 
                     ao = new AOCtrl(gIO, OfflineFlag, multiTypeCode,supportAoChannelTypeCode);
@@ -1001,7 +999,7 @@ namespace LANNOTRA
                         gIO.retry = 3;
 
                         for (i = 2; i < 6; i++)
-                            supportAoChannelTypeCode[i - 2] = (byte)i;
+                            supportAoChannelTypeCode[i - 2] = i;
 
                         dipSW = new dipSwCtrl(gIO, OfflineFlag, tbConfiguration.Height, 12, Color.Red);
                         tbConfiguration.Controls.Add(dipSW);
@@ -1547,13 +1545,13 @@ namespace LANNOTRA
                     sTemp = (string)cboTypeCode.Items[i];
                     if (Convert.ToByte(sTemp.Substring(1, 2), 16) == gIO.TT)
                     {
-                        useAoChannelTypeCode[0] = (byte)gIO.TT;
+                        useAoChannelTypeCode[0] = gIO.TT;
                         cboTypeCode.SelectedIndex = i;
                         ifLoad = true;
 
                         //set slew rate, for PAC R version
                         cboSlewRate.Items.Clear();
-                        if ((((byte)gIO.TT) % 48) < 2)
+                        if ((gIO.TT % 48) < 2)
                         {
                             for (int j = 0; j < 16; j++)
                                 cboSlewRate.Items.Add(Var.gsSlewRate_Current[j]);
@@ -1629,7 +1627,6 @@ namespace LANNOTRA
             string sText = string.Empty;
             ArrayList nameAL = new ArrayList();
             ArrayList textAL = new ArrayList();
-            string fileName = string.Empty;
             try
             {
                 foreach (Control ctrl in this.Controls)
@@ -1658,7 +1655,7 @@ namespace LANNOTRA
                                     continue;
                                 if (ct is ListBox)
                                     continue;
-                                sName = ct.Name.ToString();
+                                sName = ct.Name;
                                 sText = ct.Text;
                                 if (sText != "" && sText != null)
                                 {
@@ -1672,7 +1669,7 @@ namespace LANNOTRA
                     {
                         if (ctrl is ListBox)
                             continue; 
-                        sName = ctrl.Name.ToString();
+                        sName = ctrl.Name;
                         sText = ctrl.Text;
                         if (sText != "" && sText != null)
                         {
