@@ -967,8 +967,6 @@ namespace LANNOTRA
                         cboDataFormat.Items.Add(Var.formatString[Var.Modbus]);
                     }
 
-                    multiTypeCode = true;
-
                     if (ID == "Z2026" || ID == "ZT-2026")
                     {
                         supportDelay = false;
@@ -1078,7 +1076,6 @@ namespace LANNOTRA
                     supportDelay = true;
                     supportModbusEngineer = false;
                     supportParity = true;
-                    supportDelay = true;
                     supportModuleTypeCode = false;
                     cboDataFormat.Items.Add(Var.formatString[Var.Modbus]);
                     cboDataFormat.Items.Add(Var.formatString[Var.HexCode]);
@@ -1155,7 +1152,6 @@ namespace LANNOTRA
 					cboFastMode.Enabled = false;
 					cboDataFormat.Enabled = false;
 					cboTypeCode.Enabled = false;
-					cboDataFormat.Enabled = false;
 					btnSetting.Enabled = false;
 					cboSlewRate.Enabled = false;					
 				}
