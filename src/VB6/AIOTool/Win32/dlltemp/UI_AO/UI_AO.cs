@@ -1176,7 +1176,7 @@ namespace LANNOTRA
                     if (hasDipSW)
                     {
                         step = 0;
-                        dipSW.UpdateDipSwich(dipArray, ref hardwareAddress, ref hardwareConfig, ref hardwareFormat, ref hardwareTypeCode, ref updateConfig);
+                        dipSW.UpdateDipSwitch(dipArray, ref hardwareAddress, ref hardwareConfig, ref hardwareFormat, ref hardwareTypeCode, ref updateConfig);
                         step = 1;
                         if (gIO.module.ID.Substring(0, 2) == "ZT")
                         {
@@ -1634,14 +1634,14 @@ namespace LANNOTRA
 
                     if (ctrl is TabControl)
                     {
-                        TabControl tt = (TabControl)ctrl;
-                        for (int i = 0; i < tt.TabPages.Count; i++)
+                        TabControl tabCtrl = (TabControl)ctrl;
+                        for (int i = 0; i < tabCtrl.TabPages.Count; i++)
                         {
-                            sName = tt.TabPages[i].Name;
-                            sText = tt.TabPages[i].Text;
+                            sName = tabCtrl.TabPages[i].Name;
+                            sText = tabCtrl.TabPages[i].Text;
                             nameAL.Add(sName);
                             textAL.Add(sText);
-                            foreach (Control ct in tt.TabPages[i].Controls)
+                            foreach (Control ct in tabCtrl.TabPages[i].Controls)
                             {
                                 if (ct is ComboBox)
                                     continue;

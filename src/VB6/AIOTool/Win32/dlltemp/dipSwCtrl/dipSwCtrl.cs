@@ -33,7 +33,7 @@ namespace LANNOTRA
 		}
 
 		//$AAS: switch 1 configuration by DIP switch, 2-3 data format, 4-7 index of the AI type code, 8-12 address
-		public void UpdateDipSwich(byte[] dipArray, ref int address, ref bool hardwareConfig, ref int format, ref int typeCode, ref bool updateConfig)
+		public void UpdateDipSwitch(byte[] dipArray, ref int address, ref bool hardwareConfig, ref int format, ref int typeCode, ref bool updateConfig)
 		{
 			string data = Send("$AAS");
 			if (data == null) return;
